@@ -1,0 +1,61 @@
+using System;
+using System.Configuration.Install;
+using System.Linq;
+using System.Windows;
+
+namespace ServiceInstaller
+{
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+        /// <summary>
+        /// Runs once at startup and always ends the application, so no window is ever shown.
+        /// Expects the action first and the service path second; fewer than two arguments or an
+        /// unknown action does nothing.
+        /// </summary>
+        private void App_Startup(object sender, StartupEventArgs e)
+        {
+            var args = e.Args;
+            if (args.Length > 1)
+            {
+                string action = args[0];
+                string fileName = args[1];
+                // Matching is case-insensitive, so "Install" and "INSTALL" both work.
+                switch (action.ToLower())
+                {
+                    case "install":
+                        InstallWindowsService(fileName);
+                        break;
+                    case "uninstall":
+                        UninstallWindowsService(fileName);
+                        break;
+                }
+            }
+            Current.Shutdown();
+        }
+
+        /// <summary>
+        /// Install the given service.
+        /// Note: This must be done from a source using an admin token (ex. Elevated command prompt).
+        /// </summary>
+        /// <param name="serviceFileName">Full path to the service (executable) file.</param>
+        static void InstallWindowsService(string serviceFileName)
+        {
+            AssemblyInstaller installer = new AssemblyInstaller(serviceFileName, null);
+            // Gives the installer a fresh context instead of reusing a saved one.
+            installer.UseNewContext = true;
+            installer.Install(null);
+            // Install alone leaves the change uncommitted; Commit completes it.
+            installer.Commit(null);
+        }
+
+        static void UninstallWindowsService(string serviceFileName)
+        {
+            AssemblyInstaller installer = new AssemblyInstaller(serviceFileName, null);
+            installer.UseNewContext = true;
+            installer.Uninstall(null);
+        }
+    }
+}
