@@ -13,27 +13,36 @@ namespace ServiceInstaller
         /// <summary>
         /// Runs once at startup and always ends the application, so no window is ever shown.
         /// Expects the action first and the service path second; fewer than two arguments or an
-        /// unknown action does nothing.
+        /// unknown action does nothing. A failed install or uninstall ends with exit code 1.
         /// </summary>
         private void App_Startup(object sender, StartupEventArgs e)
         {
             var args = e.Args;
+            int exitCode = 0;
             if (args.Length > 1)
             {
                 string action = args[0];
                 string fileName = args[1];
-                // Matching is case-insensitive, so "Install" and "INSTALL" both work.
-                switch (action.ToLower())
+                // Matching is case-insensitive in any culture, so "Install" and "INSTALL" both work.
+                try
                 {
-                    case "install":
-                        InstallWindowsService(fileName);
-                        break;
-                    case "uninstall":
-                        UninstallWindowsService(fileName);
-                        break;
+                    switch (action.ToLowerInvariant())
+                    {
+                        case "install":
+                            InstallWindowsService(fileName);
+                            break;
+                        case "uninstall":
+                            UninstallWindowsService(fileName);
+                            break;
+                    }
+                }
+                catch (Exception)
+                {
+                    // A failed job still shuts down, and its exit code tells the caller it failed.
+                    exitCode = 1;
                 }
             }
-            Current.Shutdown();
+            Current.Shutdown(exitCode);
         }
 
         /// <summary>
@@ -46,7 +55,16 @@ namespace ServiceInstaller
             AssemblyInstaller installer = new AssemblyInstaller(serviceFileName, null);
             // Gives the installer a fresh context instead of reusing a saved one.
             installer.UseNewContext = true;
-            installer.Install(null);
+            try
+            {
+                installer.Install(null);
+            }
+            catch
+            {
+                // Undoes what the failed install had done before passing the failure on.
+                installer.Rollback(null);
+                throw;
+            }
             // Install alone leaves the change uncommitted; Commit completes it.
             installer.Commit(null);
         }
