@@ -23,9 +23,9 @@ namespace ServiceInstaller
             {
                 string action = args[0];
                 string fileName = args[1];
-                // Matching is case-insensitive in any culture, so "Install" and "INSTALL" both work.
                 try
                 {
+                    // Matching is case-insensitive in any culture, so "Install" and "INSTALL" both work.
                     switch (action.ToLowerInvariant())
                     {
                         case "install":
